@@ -32,5 +32,13 @@ public class SchwertMorphTarget : MonoBehaviour
 
     public void UpdateSword()
     {
+        // The copy's vertices move from the damaged blade toward the repaired one by the hit share.
+        var vertices = damagedBlade.vertices;
+        var repairedVertices = repairedMesh.vertices;
+        for (int i = 0; i < vertices.Length; i++)
+        {
+            vertices[i] = Vector3.Lerp(vertices[i], repairedVertices[i], s.hitPercentage);
+        }
+        newMesh.vertices = vertices;
     }
 }

@@ -210,6 +210,20 @@ public class GameTests
     }
 
     [Fact]
+    public void HitsMoveTheSwordTowardTheRepairedBlade()
+    {
+        var song = Play();
+        var sword = Object.FindObjectOfType<SchwertMorphTarget>();
+        var damaged = sword.damagedBlade.vertices;
+        RunUntil(() => LaneWithNote() > 0);
+        Hit(LaneWithNote());
+        var expected = damaged.Zip(sword.repairedMesh.vertices, (from, to) => Vector3.Lerp(from, to, song.hitPercentage));
+        Assert.Equal(expected, sword.GetComponent<MeshFilter>().mesh.vertices);
+        Assert.NotEqual(damaged, sword.GetComponent<MeshFilter>().mesh.vertices);
+        Assert.Equal(damaged, sword.damagedBlade.vertices);
+    }
+
+    [Fact]
     public void PauseHoldsNotesAndSongAndContinueReleasesThem()
     {
         var song = Play();
