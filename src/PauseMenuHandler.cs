@@ -28,7 +28,9 @@ public class PauseMenuHandler : MonoBehaviour
     }
     public void EndGame()
     {
-        // The scene name must match a scene in the build. Time.timeScale is not reset here.
+        // The scene name must match a scene in the build. Time runs again, so the next round's
+        // Invoke calls on scaled time come.
+        Time.timeScale = 1;
         SceneManager.LoadScene("Main Menu");
     }
     

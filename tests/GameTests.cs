@@ -247,6 +247,20 @@ public class GameTests
     }
 
     [Fact]
+    public void EndGameFromThePauseMenuLetsTheNextRoundStart()
+    {
+        Play();
+        Run(7);
+        Program.Type('p');
+        Run(Frame);
+        Program.Type('m');
+        Run(Frame);
+        var song = Play();
+        Run(5.1f);
+        Assert.True(song.GetComponent<AudioSource>().isPlaying);
+    }
+
+    [Fact]
     public void RoundEndShowsTheShareAndTheEndingAtTheThreshold()
     {
         foreach (var (hits, ending) in new[] { (35, "text 70%\nsound stingerGood\nsound voxHappy"), (34, "text 68%\nsound stingerBad\nsound voxSad") })
