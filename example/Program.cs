@@ -14,7 +14,7 @@ using UnityEngine.UI;
 
 public static class Program
 {
-    public const float FrameTime = 1 / 60f;
+    const float FrameTime = 1 / 60f;
     const string Keys = "Main menu: L level select, O options, C credits, B back, Enter play, Esc quit.\n" +
         "Game: Q W E R hit lanes 1 to 4 (x -3, -1, 1, 3), P pause. Pause menu: C continue, O options, B back, M end game.\n" +
         "End screen: M main menu.";

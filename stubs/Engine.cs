@@ -56,7 +56,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None, E, P, Q, R, W
+        E, P, Q, R, W
     }
 
     public static class Input

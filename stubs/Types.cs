@@ -35,14 +35,13 @@ namespace UnityEngine
 
     public struct Color
     {
-        public float r, g, b, a;
+        public float r, g, b;
 
         public Color(float r, float g, float b)
         {
             this.r = r;
             this.g = g;
             this.b = b;
-            a = 1;
         }
     }
 
@@ -73,7 +72,11 @@ namespace UnityEngine
 
         public void Pause() => Change(1, 2, "pause");
         public void UnPause() => Change(2, 1, "resume");
-        public void Stop() => Change(state == 0 ? -1 : state, 0, "stop");
+        public void Stop()
+        {
+            if (state != 0)
+                Change(state, 0, "stop");
+        }
 
         void Change(int from, int to, string what)
         {
