@@ -46,6 +46,8 @@ public class ObjectPool
     public Note GetRandomUsableNote()
     {
         Note noteToReturn = null;
+        if (unusedNotes.Count == 0)
+            return noteToReturn;
         var random = Random.Range(0, unusedNotes.Count);
         noteToReturn = unusedNotes[random];
         unusedNotes.RemoveAt(random);

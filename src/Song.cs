@@ -103,8 +103,9 @@ public class Song : MonoBehaviour
                     currentNote++;
                 }
 
-                // Reset even when the pool returns no note, so that beat spawns nothing.
-                timer = 0;
+                // One beat is taken off even when the pool returns no note, so that beat spawns
+                // nothing; the overshoot is kept, so the notes stay on the beat.
+                timer -= timeBetweenNotes;
             }
         }
  

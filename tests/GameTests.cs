@@ -123,6 +123,7 @@ public class GameTests
         Note first = pool.CheckForUsableNote(), second = pool.GetRandomUsableNote();
         Assert.NotSame(first, second);
         Assert.Null(pool.CheckForUsableNote());
+        Assert.Null(pool.GetRandomUsableNote());
         pool.UnuseNote(first);
         pool.UnuseNote(first);
         pool.UnuseNote(Object.Instantiate(prefab).GetComponent<Note>());
@@ -180,6 +181,8 @@ public class GameTests
         Run(1);
         Assert.Equal(2, ActiveNotes(song).Count);
         Assert.Equal(z - 5, note.position.z, 0.05f);
+        Run(10.7f);
+        Assert.Equal(20, typeof(Song).GetField("currentNote", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(song));
     }
 
     [Fact]
