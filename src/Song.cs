@@ -126,7 +126,7 @@ public class Song : MonoBehaviour
     /// <summary>
     /// With totalNotes at zero this yields infinity or NaN.
     /// </summary>
-    public float hitPercentage => (float)hittedNotes / (float)totalNotes;
+    public float hitPercentage => (float)hittedNotes / totalNotes;
 
     public void ChangeSongPlaying()
     {
