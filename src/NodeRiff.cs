@@ -76,8 +76,7 @@ public class NodeRiff : MonoBehaviour
         // Only the first overlapping note is taken, so one press clears at most one note.
         if (collider[0] != null)
         {
-            Note obst = collider[0].GetComponent<Note>();
-            playedSong.NotePool.UnuseNote(obst);
+            playedSong.NotePool.UnuseNote(collider[0].GetComponent<Note>());
             return true;
         }
         return false;
