@@ -11,10 +11,10 @@ public class GameEndScene : MonoBehaviour
     public void EndGame()
     {
         go.SetActive(true);
-        var imageColor = image.GetComponent<Image>();
+        var imageComponent = image.GetComponent<Image>();
         for (float f = 0.00f; f <= 1; f += 0.01f)
         {
-            imageColor.color = new Color(imageColor.color.r, imageColor.color.g, imageColor.color.b);
+            imageComponent.color = new Color(imageComponent.color.r, imageComponent.color.g, imageComponent.color.b);
         }
         // hitPercentage is a share from 0 to 1, so 0.85 is shown as 85%; the value is not rounded
         // first.

@@ -37,12 +37,12 @@ public class MenuButtonsHandler : MonoBehaviour
     }
 
     /// <summary>
-    /// scene picks which submenu to close: 0 credits, 1 level select, 2 options. Any other value
+    /// submenu picks which submenu to close: 0 credits, 1 level select, 2 options. Any other value
     /// only shows the main menu again.
     /// </summary>
-    public void ShowMainMenu(int scene)
+    public void ShowMainMenu(int submenu)
     {
-        switch(scene)
+        switch(submenu)
         {
             case 0:
                 credits.SetActive(false);
